@@ -444,7 +444,7 @@ namespace 串口调试工具
                             {
                                 split = "=,".ToArray();
                                 string[] ValueArray = str.Split(split);
-                                textBox_WifiUserName.Text = ValueArray[2];
+                                textBox_WifiUserName.Text = ValueArray[1];
                                 textBox_WifiPwd.Text = ValueArray[2];
                                 // Likewise, any AT*WSET line enables Wi-Fi.
                                 checkBox_WifiEnable.Checked = true;

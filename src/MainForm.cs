@@ -8,6 +8,187 @@ namespace 串口调试工具
 {
 	public partial class MainForm : Form
 	{
+		const int LAUGUAGE_CHINESE = 0;
+		const int LANGUAGE_ENGLISH = 1;
+		// 工作模式下拉框的索引(设备模式 8..13、17)
+		const int WorkMode_STCP = 4;
+		const int WorkMode_MQTT = 5;
+		const int WorkMode_ALIYUN = 6;
+		const int WorkMode_MQTTS = 7;
+		const int WorkMode_HTTPC = 8;
+		const int WorkMode_HTTPD = 9;
+		const int WorkMode_UDP = 10;
+
+		int g_language = LAUGUAGE_CHINESE;
+		StreamReader sr;                    //脚本读取
+		string line;
+		string g_cmdCfgFilePath;
+		int SendCount = 0;                  //发送字节计数
+		bool g_is_onekey_configure_mode = false;
+		bool g_is_close_debug_mode = false;
+		bool g_is_other_cmd_configure_mode = false;
+		bool g_is_cfg_mode_waiting = false;
+
+		public MainForm()
+		{
+			InitializeComponent();
+			PortName_ComboBox.Items.AddRange(SerialPort.GetPortNames());
+		}
+		private void ShowDlgOpenSerialPort()
+		{
+            if (g_language == LAUGUAGE_CHINESE)
+            {
+                MessageBox.Show("请先打开串口!", "提示");
+            }
+            else if (g_language == LANGUAGE_ENGLISH)
+            {
+                MessageBox.Show("Please open serial port first!", "Prompt");
+            }
+		}
+		private void ShowDlgSendCmdFailed()
+		{
+            if (g_language == LAUGUAGE_CHINESE)
+            {
+                MessageBox.Show("发送命令失败!", "提示");
+            }
+            else if (g_language == LANGUAGE_ENGLISH)
+            {
+                MessageBox.Show("Send command failed!", "Prompt");
+            }
+		}
+		private void OpenClose_Button_Click(object sender, EventArgs e)      //打开/关闭串口
+		{
+            if (serialPort.IsOpen)
+            {
+                receive_timer.Stop();
+                serialPort.Close();
+                OpenClose_Button.Text = "打开串口";
+                return;
+            }
+            try
+            {
+                serialPort.PortName = PortName_ComboBox.Text;
+                serialPort.BaudRate = Convert.ToInt32(BaudRate_ComboBox.Text);
+                serialPort.DataBits = Convert.ToInt32(DataBits_ComboBox.Text);
+                serialPort.Parity = (Parity)Parity_ComboBox.SelectedIndex;
+                serialPort.StopBits = StopBits_ComboBox.Text == "1.5" ? StopBits.OnePointFive : (StopBits)Convert.ToInt32(StopBits_ComboBox.Text);
+                serialPort.Open();
+            }
+            catch
+            {
+                if (g_language == LAUGUAGE_CHINESE)
+                {
+                    MessageBox.Show("串口打开失败!", "提示");
+                }
+                else if (g_language == LANGUAGE_ENGLISH)
+                {
+                    MessageBox.Show("Open serial port failed!", "Prompt");
+                }
+                return;
+            }
+            OpenClose_Button.Text = "关闭串口";
+            receive_timer.Start();
+		}
+		// Mono 不产生 DataReceived 事件，由定时器读取接收到的数据
+		private void receive_timer_Tick(object sender, EventArgs e)
+		{
+            int count = serialPort.BytesToRead;
+            if (count == 0)
+            {
+                return;
+            }
+            byte[] byteArray = new byte[count];
+            serialPort.Read(byteArray, 0, count);
+            string recvString = System.Text.Encoding.Default.GetString(byteArray);
+            Receive_TextBox.AppendText(recvString);
+            if (!recvString.Contains("OK"))
+            {
+                return;
+            }
+            if (g_is_cfg_mode_waiting)
+            {
+                g_is_cfg_mode_waiting = false;
+                timer1.Stop();
+                Receive_TextBox.AppendText("\r\n已进入配置模式\r\n");
+            }
+            else if (g_is_onekey_configure_mode || g_is_other_cmd_configure_mode)
+            {
+                SendNextCmdLine();
+            }
+		}
+		//发送脚本的下一条命令，脚本结束时结束配置
+		private void SendNextCmdLine()
+		{
+            if (g_is_onekey_configure_mode && !g_is_close_debug_mode)
+            {
+                sr = new StreamReader(g_cmdCfgFilePath, Encoding.Default);
+                g_is_close_debug_mode = true;
+            }
+            if ((line = sr.ReadLine()) != null)
+            {
+                byte[] byteArray = System.Text.Encoding.Default.GetBytes(line);
+                serialPort.Write(byteArray, 0, byteArray.Length);
+                one_key_set_timer.Stop();
+                one_key_set_timer.Start();
+                return;
+            }
+            sr.Close();
+            one_key_set_timer.Stop();
+            g_is_onekey_configure_mode = false;
+            g_is_close_debug_mode = false;
+            g_is_other_cmd_configure_mode = false;
+            Receive_TextBox.AppendText("\r\n配置完成\r\n");
+		}
+		private void one_key_set_timer_Tick(object sender, EventArgs e)       //5秒无应答，发送下一条
+		{
+            SendNextCmdLine();
+		}
+		private void timer1_Tick(object sender, EventArgs e)                 //等待进入配置模式，重复写入"++++++"
+		{
+            if (g_is_cfg_mode_waiting)
+            {
+                try
+                {
+                    byte[] byteArray = System.Text.Encoding.Default.GetBytes("++++++");
+                    serialPort.Write(byteArray, 0, byteArray.Length);
+                }
+                catch
+                {
+                }
+            }
+		}
+		private void Send_Button_Click(object sender, EventArgs e)
+		{
+            byte[] byteArray;
+            if (!serialPort.IsOpen)     //串口不处于打开状态
+            {
+                ShowDlgOpenSerialPort();
+                return;
+            }
+            try
+            {
+                if (HexSend_CheckBox.Checked == true)
+                {
+                    string[] hexArray = SendHex_TextBox.Text.Split(new char[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+                    byteArray = new byte[hexArray.Length];
+                    for (int i = 0; i < hexArray.Length; i++)
+                    {
+                        byteArray[i] = Convert.ToByte(hexArray[i], 16);
+                    }
+                }
+                else
+                {
+                    byteArray = System.Text.Encoding.Default.GetBytes(SendString_TextBox.Text);
+                }
+                serialPort.Write(byteArray, 0, byteArray.Length);
+                SendCount += byteArray.Length;
+                SendCount_Label.Text = SendCount.ToString();
+            }
+            catch
+            {
+                ShowDlgSendCmdFailed();
+            }
+		}
 		/// <summary>
 		/// Sends the restore-defaults command with the password typed by the user. The 4-6 length
 		/// shown in the prompt is not checked here, and an empty password is sent as it is.
@@ -805,6 +986,139 @@ namespace 串口调试工具
             // dialog above is the path that stops it.
             timer1.Interval = 600;
             timer1.Start();
+		}
+		private void button_SetHBHead_Click(object sender, EventArgs e)      //心跳包头配置
+		{
+            byte[] byteArray;
+            if (!serialPort.IsOpen)     //串口不处于打开状态
+            {
+                ShowDlgOpenSerialPort();
+                return;
+            }
+            try
+            {
+                string sendString = "AT*HBHEAD=" + textBox_HBHead.Text + "#\r";
+                byteArray = System.Text.Encoding.Default.GetBytes(sendString);
+                serialPort.Write(byteArray, 0, byteArray.Length);
+            }
+            catch
+            {
+                ShowDlgSendCmdFailed();
+            }
+		}
+		private void button_SetHBTime_Click(object sender, EventArgs e)      //心跳时间配置
+		{
+            byte[] byteArray;
+            if (!serialPort.IsOpen)     //串口不处于打开状态
+            {
+                ShowDlgOpenSerialPort();
+                return;
+            }
+            try
+            {
+                string sendString = "AT*HBTIME=" + textBox_HBTime.Text + "#\r";
+                byteArray = System.Text.Encoding.Default.GetBytes(sendString);
+                serialPort.Write(byteArray, 0, byteArray.Length);
+            }
+            catch
+            {
+                ShowDlgSendCmdFailed();
+            }
+		}
+		private void button_SetRegHead_Click(object sender, EventArgs e)      //注册包头配置
+		{
+            byte[] byteArray;
+            if (!serialPort.IsOpen)     //串口不处于打开状态
+            {
+                ShowDlgOpenSerialPort();
+                return;
+            }
+            try
+            {
+                string sendString = "AT*REGHEAD=" + textBox_RegHead.Text + "#\r";
+                byteArray = System.Text.Encoding.Default.GetBytes(sendString);
+                serialPort.Write(byteArray, 0, byteArray.Length);
+            }
+            catch
+            {
+                ShowDlgSendCmdFailed();
+            }
+		}
+		private void button_SetbRegPkg_Click(object sender, EventArgs e)      //注册包配置
+		{
+            byte[] byteArray;
+            if (!serialPort.IsOpen)     //串口不处于打开状态
+            {
+                ShowDlgOpenSerialPort();
+                return;
+            }
+            try
+            {
+                string sendString = "AT*REGPKG=" + comboBox_bRegPkg.SelectedIndex + "#\r";
+                byteArray = System.Text.Encoding.Default.GetBytes(sendString);
+                serialPort.Write(byteArray, 0, byteArray.Length);
+            }
+            catch
+            {
+                ShowDlgSendCmdFailed();
+            }
+		}
+		private void button_SetWakenPhno_Click(object sender, EventArgs e)      //唤醒号码配置
+		{
+            byte[] byteArray;
+            if (!serialPort.IsOpen)     //串口不处于打开状态
+            {
+                ShowDlgOpenSerialPort();
+                return;
+            }
+            try
+            {
+                string sendString = "AT*WKPN=" + textBox_WakenPhNo1.Text + "," + textBox_WakenPhNo2.Text + "," + textBox_WakenPhNo3.Text + "#\r";
+                byteArray = System.Text.Encoding.Default.GetBytes(sendString);
+                serialPort.Write(byteArray, 0, byteArray.Length);
+            }
+            catch
+            {
+                ShowDlgSendCmdFailed();
+            }
+		}
+		private void button_SetGpsCfg_Click(object sender, EventArgs e)      //GPS配置
+		{
+            byte[] byteArray;
+            if (!serialPort.IsOpen)     //串口不处于打开状态
+            {
+                ShowDlgOpenSerialPort();
+                return;
+            }
+            try
+            {
+                string sendString = "AT*GPSCFG=" + comboBox_GpsMode.SelectedIndex + "," + textBox_GpsSendTime.Text + "#\r";
+                byteArray = System.Text.Encoding.Default.GetBytes(sendString);
+                serialPort.Write(byteArray, 0, byteArray.Length);
+            }
+            catch
+            {
+                ShowDlgSendCmdFailed();
+            }
+		}
+		private void button_GetGpsCfg_Click(object sender, EventArgs e)      //GPS配置查询
+		{
+            byte[] byteArray;
+            if (!serialPort.IsOpen)     //串口不处于打开状态
+            {
+                ShowDlgOpenSerialPort();
+                return;
+            }
+            try
+            {
+                string sendString = "AT*GPSCFG?\r";
+                byteArray = System.Text.Encoding.Default.GetBytes(sendString);
+                serialPort.Write(byteArray, 0, byteArray.Length);
+            }
+            catch
+            {
+                ShowDlgSendCmdFailed();
+            }
 		}
 		//wifi
 		private void button_WifiSet_Click(object sender, EventArgs e)		//Wifi名称密码设置
