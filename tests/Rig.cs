@@ -142,6 +142,7 @@ namespace SerialTool.Tests
         public void Dispose()
         {
             Form.Dispose();
+            Get<StreamReader>("sr")?.Dispose();   // a run cut short keeps the script open
             dtu.Close();
             socat.Kill();
             socat.WaitForExit();
