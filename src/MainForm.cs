@@ -983,7 +983,7 @@ namespace 串口调试工具
             serialPort.Write(byteArray, 0, byteArray.Length);
 
             // timer1 repeats every 600 ms while g_is_cfg_mode_waiting is true; answering No in the
-            // dialog above is the path that stops it.
+            // dialog above, or the DTU answering OK, stops it.
             timer1.Interval = 600;
             timer1.Start();
 		}
