@@ -95,11 +95,10 @@ namespace 串口调试工具
                     DialogResult dr = MessageBox.Show("是否一键加载脚本到参数配置区", "提示", MessageBoxButtons.YesNo, MessageBoxIcon.Information, MessageBoxDefaultButton.Button1);
                     if (dr == DialogResult.Yes)
                     {
-                        // sr and line are form fields shared with the custom batch send, so
-                        // loading a script replaces the reader that path uses. The same
-                        // Encoding.Default is used for writing the temp batch file, so non-ASCII
-                        // text reads back the same on one machine.
-                        sr = new StreamReader(dlg.FileName, Encoding.Default);
+                        // A reader of its own, so a custom batch or one-key run in progress keeps
+                        // the form's sr. The same Encoding.Default is used for writing the temp
+                        // batch file, so non-ASCII text reads back the same on one machine.
+                        StreamReader sr = new StreamReader(dlg.FileName, Encoding.Default);
 						line = sr.ReadLine();
                         //把参数配置区清空掉，清为默认
                         textBox_customCmd.Text = "";
@@ -624,7 +623,7 @@ namespace 串口调试工具
                 {
                     // A batch needs a second "AT*" after the first command's prefix, plus at least
                     // one "\r" separating lines.
-                    if (textBox_customCmd.Text.Substring(4).Contains("AT*") && textBox_customCmd.Text.Substring(1).Contains("\r"))
+                    if (textBox_customCmd.Text.Substring(3).Contains("AT*") && textBox_customCmd.Text.Substring(1).Contains("\r"))
                     {
                         // The relative path resolves against the current working directory.
                         string tempAtCmdFile = "tempAllCmdCfg.txt";
@@ -649,7 +648,17 @@ namespace 串口调试工具
 								// Only the first line is written here. ReadLine strips its line
 								// break, and these bytes are not added to SendCount.
 								byte[] allcmd_buf = Encoding.Default.GetBytes(line);
-                                serialPort.Write(allcmd_buf, 0, allcmd_buf.Length);
+                                try
+                                {
+                                    serialPort.Write(allcmd_buf, 0, allcmd_buf.Length);
+                                }
+                                catch
+                                {
+                                    sr.Close();
+                                    g_is_other_cmd_configure_mode = false;
+                                    ShowDlgSendCmdFailed();
+                                    return;
+                                }
                                 // Both flags mark a batch as in progress, which is what lets the
                                 // next click close sr and stop the timer.
                                 g_is_other_cmd_configure_mode = true;
@@ -671,7 +680,15 @@ namespace 串口调试工具
 						// entered.
 						string cmd_str = textBox_customCmd.Text;
 						byte[] buf = Encoding.Default.GetBytes(cmd_str);
-                        serialPort.Write(buf, 0, buf.Length);
+                        try
+                        {
+                            serialPort.Write(buf, 0, buf.Length);
+                        }
+                        catch
+                        {
+                            ShowDlgSendCmdFailed();
+                            return;
+                        }
 
                         // Counts encoded bytes, not characters. Under a two-byte code page, each
                         // CJK character adds 2.

@@ -92,13 +92,21 @@ namespace 串口调试工具
 		// Mono 不产生 DataReceived 事件，由定时器读取接收到的数据
 		private void receive_timer_Tick(object sender, EventArgs e)
 		{
-            int count = serialPort.BytesToRead;
-            if (count == 0)
+            byte[] byteArray;
+            try
             {
-                return;
+                int count = serialPort.BytesToRead;
+                if (count == 0)
+                {
+                    return;
+                }
+                byteArray = new byte[count];
+                serialPort.Read(byteArray, 0, count);
             }
-            byte[] byteArray = new byte[count];
-            serialPort.Read(byteArray, 0, count);
+            catch
+            {
+                return;     //串口已断开(如USB转串口被拔出)
+            }
             string recvString = System.Text.Encoding.Default.GetString(byteArray);
             Receive_TextBox.AppendText(recvString);
             if (!recvString.Contains("OK"))
@@ -127,7 +135,16 @@ namespace 串口调试工具
             if ((line = sr.ReadLine()) != null)
             {
                 byte[] byteArray = System.Text.Encoding.Default.GetBytes(line);
-                serialPort.Write(byteArray, 0, byteArray.Length);
+                try
+                {
+                    serialPort.Write(byteArray, 0, byteArray.Length);
+                }
+                catch
+                {
+                    one_key_set_timer.Stop();
+                    ShowDlgSendCmdFailed();
+                    return;
+                }
                 one_key_set_timer.Stop();
                 one_key_set_timer.Start();
                 return;
@@ -226,6 +243,7 @@ namespace 串口调试工具
                 }
                 catch
                 {
+                    ShowDlgSendCmdFailed();
                 }
             }
         }
@@ -915,6 +933,11 @@ namespace 串口调试工具
 		//一键配置命令脚本到设备
 		private void button_ParamGetAndSave_Click(object sender, EventArgs e)
 		{
+            if (!serialPort.IsOpen)     //串口不处于打开状态
+            {
+                ShowDlgOpenSerialPort();
+                return;
+            }
             using (OpenFileDialog openFile = new OpenFileDialog())
             {
                 openFile.Filter = "脚本文件|*.txt";

@@ -45,6 +45,9 @@ namespace SerialTool.Tests
                 rig.Get<Timer>("one_key_set_timer").Interval = 200;
                 Assert.Equal("AT*WKMODE=1#", rig.Read("#"));
                 Assert.Equal("AT*GPRSMODE=1#", rig.Read("#"));
+                rig.Unplug();
+                Assert.Equal(new[] { "发送命令失败!" }, rig.Answer(() => Rig.Pump(() => false, 1000)));
+                Assert.False(rig.Get<Timer>("one_key_set_timer").Enabled);
             }
         }
 
@@ -82,6 +85,13 @@ namespace SerialTool.Tests
                 Assert.True(Rig.Pump(() => rig.Text("Receive_TextBox").EndsWith("配置完成\r\n")));
                 Assert.False(rig.Get<bool>("g_is_other_cmd_configure_mode"));
                 Assert.Equal("", rig.Read("never", 300));
+
+                rig.Unplug();
+                Rig.Pump(() => false, 300);   // the receive timer keeps running
+                rig.Type("textBox_customCmd", "AT*A?\r");
+                Assert.Equal(new[] { "发送命令失败!" }, rig.Answer(() => rig.Click("button_sendCustomCmd")));
+                rig.Type("textBox_customCmd", "AT*A=1\r\nAT*B?");
+                Assert.Equal(new[] { "发送命令失败!" }, rig.Answer(() => rig.Click("button_sendCustomCmd")));
             }
         }
 

@@ -68,6 +68,7 @@ namespace SerialTool.Tests
         }
 
         public void Reply(string text) => dtu.Write(text);
+        public void Unplug() => socat.Kill();
 
         /// <summary>What the form wrote, up to and including <paramref name="end"/> (all of it at the timeout).</summary>
         public string Read(string end, int ms = 3000)
@@ -114,7 +115,7 @@ namespace SerialTool.Tests
                         pwd.textBox_DtuPwd.Text = (string)answer;
                         pwd.button_OK.PerformClick();
                     }
-                    else if (kind == "DialogForm")
+                    else if (kind == "DialogForm" && answer is string)
                     {
                         object fileDialog = dialog.GetType().GetField("owner", Private).GetValue(dialog);
                         ((Control)typeof(FileDialog).GetField("fileNameComboBox", Private).GetValue(fileDialog)).Text = (string)answer;
@@ -122,7 +123,8 @@ namespace SerialTool.Tests
                     }
                     else
                     {
-                        said.Add((string)dialog.GetType().GetField("msgbox_text", Private).GetValue(dialog));
+                        if (kind == "MessageBoxForm")
+                            said.Add((string)dialog.GetType().GetField("msgbox_text", Private).GetValue(dialog));
                         dialog.DialogResult = (DialogResult)answer;
                     }
                 }
@@ -144,7 +146,8 @@ namespace SerialTool.Tests
             Form.Dispose();
             Get<StreamReader>("sr")?.Dispose();   // a run cut short keeps the script open
             dtu.Close();
-            socat.Kill();
+            if (!socat.HasExited)
+                socat.Kill();
             socat.WaitForExit();
             Directory.Delete(Dir, true);
         }

@@ -110,7 +110,8 @@ namespace SerialTool.Tests
                     "button_setMqttUser", "button_qryMqttUser", "button_setMqttTopic", "button_qryMqttTopic", "button_WifiSet",
                     "button_WifiQuery", "button_WifiSearch", "button_SetHBHead", "button_SetHBTime", "button_SetRegHead",
                     "button_SetbRegPkg", "button_SetWakenPhno", "button_SetGpsCfg", "button_GetGpsCfg", "button_DtuRestart",
-                    "button_DtuReset", "button_SendSms", "button_SetAll", "button_sendCustomCmd" };
+                    "button_DtuReset", "button_SendSms", "button_SetAll", "button_sendCustomCmd",
+                    "button_ParamGetAndSave" };
                 foreach (string button in buttons)
                 {
                     Assert.Equal(new[] { "请先打开串口!" }, rig.Answer(() => rig.Click(button)));
