@@ -158,7 +158,10 @@ namespace 串口调试工具
 		}
 		private void one_key_set_timer_Tick(object sender, EventArgs e)       //5秒无应答，发送下一条
 		{
-            SendNextCmdLine();
+            if (g_is_onekey_configure_mode || g_is_other_cmd_configure_mode)
+            {
+                SendNextCmdLine();
+            }
 		}
 		private void timer1_Tick(object sender, EventArgs e)                 //等待进入配置模式，重复写入"++++++"
 		{
@@ -966,6 +969,10 @@ namespace 串口调试工具
                         serialPort.Write(byteArray, 0, byteArray.Length);
                         one_key_set_timer.Interval = 5000;
                         one_key_set_timer.Start();
+                    }
+                    else
+                    {
+                        g_is_onekey_configure_mode = false;
                     }
                 }
             }

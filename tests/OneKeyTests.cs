@@ -66,6 +66,18 @@ namespace SerialTool.Tests
                 Assert.Equal("AT*DFI=50#", rig.Read("#"));
                 rig.Reply("OK\r\n");
                 Assert.True(Rig.Pump(() => rig.Text("Receive_TextBox").EndsWith("配置完成\r\n")));
+
+                // A second run answered No, before and after its first line, sends nothing more.
+                rig.Answer(() => rig.Click("button_ParamGetAndSave"), path, DialogResult.Yes);
+                rig.Answer(() => rig.Click("button_ParamGetAndSave"), path, DialogResult.No);
+                rig.Get<Timer>("one_key_set_timer").Interval = 200;
+                Assert.Equal("AT*DBGMODE=0#\r", rig.Read("never", 500));
+                rig.Answer(() => rig.Click("button_ParamGetAndSave"), path, DialogResult.Yes);
+                rig.Reply("OK\r\n");
+                Assert.Equal("AT*DBGMODE=0#\rAT*HBTIME=30#", rig.Read("30#"));
+                rig.Answer(() => rig.Click("button_ParamGetAndSave"), path, DialogResult.No);
+                rig.Reply("OK\r\n");
+                Assert.Equal("", rig.Read("never", 300));
             }
         }
 
