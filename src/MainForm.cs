@@ -726,7 +726,16 @@ namespace 串口调试工具
                 g_is_close_debug_mode = false;
                 g_is_onekey_configure_mode = true;  //一键配置工作模式
                 byteArray = System.Text.Encoding.Default.GetBytes(sendString);
-                serialPort.Write(byteArray, 0, byteArray.Length);
+                try
+                {
+                    serialPort.Write(byteArray, 0, byteArray.Length);
+                }
+                catch
+                {
+                    g_is_onekey_configure_mode = false;
+                    ShowDlgSendCmdFailed();
+                    return;
+                }
                 one_key_set_timer.Interval = 5000;
                 one_key_set_timer.Start();
             }
@@ -966,7 +975,16 @@ namespace 串口调试工具
                         g_is_close_debug_mode = false;
                         g_is_onekey_configure_mode = true;  //一键配置工作模式
                         byteArray = System.Text.Encoding.Default.GetBytes(sendString);
-                        serialPort.Write(byteArray, 0, byteArray.Length);
+                        try
+                        {
+                            serialPort.Write(byteArray, 0, byteArray.Length);
+                        }
+                        catch
+                        {
+                            g_is_onekey_configure_mode = false;
+                            ShowDlgSendCmdFailed();
+                            return;
+                        }
                         one_key_set_timer.Interval = 5000;
                         one_key_set_timer.Start();
                     }
@@ -1010,7 +1028,16 @@ namespace 串口调试工具
             //第一步:打开串口后先写入   "++++++"    串口助手写入+号，记得不要加回车
             string sendString = "++++++";
             byte[] byteArray = System.Text.Encoding.Default.GetBytes(sendString);
-            serialPort.Write(byteArray, 0, byteArray.Length);
+            try
+            {
+                serialPort.Write(byteArray, 0, byteArray.Length);
+            }
+            catch
+            {
+                g_is_cfg_mode_waiting = false;
+                ShowDlgSendCmdFailed();
+                return;
+            }
 
             // timer1 repeats every 600 ms while g_is_cfg_mode_waiting is true; answering No in the
             // dialog above, or the DTU answering OK, stops it.

@@ -32,6 +32,10 @@ namespace SerialTool.Tests
                 Assert.True(Rig.Pump(() => rig.Text("Receive_TextBox").EndsWith("配置完成\r\n")));
                 Assert.False(rig.Get<bool>("g_is_onekey_configure_mode"));
                 Assert.False(rig.Get<Timer>("one_key_set_timer").Enabled);
+
+                rig.Unplug();
+                Assert.Contains("发送命令失败!", rig.Answer(() => rig.Click("button_SetAll"), DialogResult.Yes));
+                Assert.False(rig.Get<bool>("g_is_onekey_configure_mode"));
             }
         }
 
@@ -78,6 +82,10 @@ namespace SerialTool.Tests
                 rig.Answer(() => rig.Click("button_ParamGetAndSave"), path, DialogResult.No);
                 rig.Reply("OK\r\n");
                 Assert.Equal("", rig.Read("never", 300));
+
+                rig.Unplug();
+                Assert.Contains("发送命令失败!", rig.Answer(() => rig.Click("button_ParamGetAndSave"), path, DialogResult.Yes));
+                Assert.False(rig.Get<bool>("g_is_onekey_configure_mode"));
             }
         }
 
@@ -118,6 +126,10 @@ namespace SerialTool.Tests
                 Assert.True(Rig.Pump(() => rig.Text("Receive_TextBox").EndsWith("已进入配置模式\r\n")));
                 Assert.False(rig.Get<bool>("g_is_cfg_mode_waiting"));
                 Assert.False(rig.Get<Timer>("timer1").Enabled);
+
+                rig.Unplug();
+                Assert.Contains("发送命令失败!", rig.Answer(() => rig.Click("button_enter_cfgmode"), DialogResult.Yes));
+                Assert.False(rig.Get<bool>("g_is_cfg_mode_waiting"));
             }
         }
 
