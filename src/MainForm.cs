@@ -8,7 +8,7 @@ namespace 串口调试工具
 {
 	public partial class MainForm : Form
 	{
-		const int LAUGUAGE_CHINESE = 0;
+		const int LANGUAGE_CHINESE = 0;
 		const int LANGUAGE_ENGLISH = 1;
 		// 工作模式下拉框的索引(设备模式 8..13、17)
 		const int WorkMode_STCP = 4;
@@ -19,7 +19,7 @@ namespace 串口调试工具
 		const int WorkMode_HTTPD = 9;
 		const int WorkMode_UDP = 10;
 
-		int g_language = LAUGUAGE_CHINESE;
+		int g_language = LANGUAGE_CHINESE;
 		StreamReader sr;                    //脚本读取
 		string line;
 		string g_cmdCfgFilePath;
@@ -36,7 +36,7 @@ namespace 串口调试工具
 		}
 		private void ShowDlgOpenSerialPort()
 		{
-            if (g_language == LAUGUAGE_CHINESE)
+            if (g_language == LANGUAGE_CHINESE)
             {
                 MessageBox.Show("请先打开串口!", "提示");
             }
@@ -47,7 +47,7 @@ namespace 串口调试工具
 		}
 		private void ShowDlgSendCmdFailed()
 		{
-            if (g_language == LAUGUAGE_CHINESE)
+            if (g_language == LANGUAGE_CHINESE)
             {
                 MessageBox.Show("发送命令失败!", "提示");
             }
@@ -76,7 +76,7 @@ namespace 串口调试工具
             }
             catch
             {
-                if (g_language == LAUGUAGE_CHINESE)
+                if (g_language == LANGUAGE_CHINESE)
                 {
                     MessageBox.Show("串口打开失败!", "提示");
                 }
@@ -222,7 +222,7 @@ namespace 串口调试工具
                 return;
             }
             InputPwd inputPwd = new InputPwd();
-            if(g_language == LAUGUAGE_CHINESE)
+            if(g_language == LANGUAGE_CHINESE)
             {
                 inputPwd.label1.Text = "请输入设备密码(4-6位):";
                 inputPwd.Text = "恢复默认值";
@@ -469,7 +469,7 @@ namespace 串口调试工具
                     {
                         if (textBox_aliyun_key.TextLength == 0)
                         {
-                            if (g_language == LAUGUAGE_CHINESE)
+                            if (g_language == LANGUAGE_CHINESE)
                             {
                                 MessageBox.Show("产品Key不能为空!", "提示");
                             }
@@ -813,7 +813,7 @@ namespace 串口调试工具
             // throws that part away, so no partial script is ever saved or sent.
             if (textBox_AddrIpA.TextLength == 0)
             {
-                if (g_language == LAUGUAGE_CHINESE)
+                if (g_language == LANGUAGE_CHINESE)
                 {
                     MessageBox.Show("主中心地址不能为空!", "提示");
                 }
@@ -825,7 +825,7 @@ namespace 串口调试工具
             }
             if (textBox_AddrPortA.TextLength == 0)
             {
-                if (g_language == LAUGUAGE_CHINESE)
+                if (g_language == LANGUAGE_CHINESE)
                 {
                     MessageBox.Show("主中心端口不能为空!", "提示");
                 }
@@ -862,7 +862,7 @@ namespace 串口调试工具
                 {
                     if (textBox_aliyun_key.TextLength == 0)
                     {
-                        if (g_language == LAUGUAGE_CHINESE)
+                        if (g_language == LANGUAGE_CHINESE)
                         {
                             MessageBox.Show("产品Key不能为空!", "提示");
                         }
