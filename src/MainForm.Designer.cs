@@ -8,7 +8,7 @@ namespace 串口调试工具
     {
         private System.ComponentModel.IContainer components = null;
         private System.IO.Ports.SerialPort serialPort;
-        private Timer timer1;
+        private Timer cfg_mode_timer;
         private Timer one_key_set_timer;
         private Timer receive_timer;
         private SaveFileDialog saveFileDialog_recv;
@@ -49,8 +49,8 @@ namespace 串口调试工具
             string[] parities = { "None", "Odd", "Even", "Mark", "Space" };
             this.components = new System.ComponentModel.Container();
             this.serialPort = new System.IO.Ports.SerialPort(this.components);
-            this.timer1 = new Timer(this.components);
-            this.timer1.Tick += new EventHandler(this.timer1_Tick);
+            this.cfg_mode_timer = new Timer(this.components);
+            this.cfg_mode_timer.Tick += new EventHandler(this.cfg_mode_timer_Tick);
             this.one_key_set_timer = new Timer(this.components);
             this.one_key_set_timer.Tick += new EventHandler(this.one_key_set_timer_Tick);
             this.receive_timer = new Timer(this.components);

@@ -116,7 +116,7 @@ namespace 串口调试工具
             if (g_is_cfg_mode_waiting)
             {
                 g_is_cfg_mode_waiting = false;
-                timer1.Stop();
+                cfg_mode_timer.Stop();
                 Receive_TextBox.AppendText("\r\n已进入配置模式\r\n");
             }
             else if (g_is_onekey_configure_mode || g_is_other_cmd_configure_mode)
@@ -163,7 +163,7 @@ namespace 串口调试工具
                 SendNextCmdLine();
             }
 		}
-		private void timer1_Tick(object sender, EventArgs e)                 //等待进入配置模式，重复写入"++++++"
+		private void cfg_mode_timer_Tick(object sender, EventArgs e)                 //等待进入配置模式，重复写入"++++++"
 		{
             if (g_is_cfg_mode_waiting)
             {
@@ -1001,12 +1001,12 @@ namespace 串口调试工具
             DialogResult result_one_key = MessageBox.Show("*忘记波特率时可使用该功能进入配置模式修改参数\r\n\r\n1.检查DTU设备和PC串口接线是否连接正确\r\n2.修改PC串口设置对应波特为9600,8,None,1\r\n3.重新上电设备,等待开机自动进入配置模式", "配置模式说明", MessageBoxButtons.YesNo, MessageBoxIcon.Information, MessageBoxDefaultButton.Button1);
             if (result_one_key == DialogResult.No)
             {
-                // Answering No while a wait is in progress stops timer1 and clears the waiting
-                // flag, so this button both starts and cancels config-mode entry.
+                // Answering No while a wait is in progress stops cfg_mode_timer and clears the
+                // waiting flag, so this button both starts and cancels config-mode entry.
                 if (g_is_cfg_mode_waiting)
                 {
                     g_is_cfg_mode_waiting = false;
-                    timer1.Stop();
+                    cfg_mode_timer.Stop();
                     Receive_TextBox.AppendText("退出配置模式\r\n");
                 }
                 return;
@@ -1039,10 +1039,10 @@ namespace 串口调试工具
                 return;
             }
 
-            // timer1 repeats every 600 ms while g_is_cfg_mode_waiting is true; answering No in the
-            // dialog above, or the DTU answering OK, stops it.
-            timer1.Interval = 600;
-            timer1.Start();
+            // cfg_mode_timer repeats every 600 ms while g_is_cfg_mode_waiting is true; answering
+            // No in the dialog above, or the DTU answering OK, stops it.
+            cfg_mode_timer.Interval = 600;
+            cfg_mode_timer.Start();
 		}
 		private void button_SetHBHead_Click(object sender, EventArgs e)      //心跳包头配置
 		{

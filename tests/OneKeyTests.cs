@@ -125,7 +125,7 @@ namespace SerialTool.Tests
                 rig.Reply("OK\r\n");
                 Assert.True(Rig.Pump(() => rig.Text("Receive_TextBox").EndsWith("已进入配置模式\r\n")));
                 Assert.False(rig.Get<bool>("g_is_cfg_mode_waiting"));
-                Assert.False(rig.Get<Timer>("timer1").Enabled);
+                Assert.False(rig.Get<Timer>("cfg_mode_timer").Enabled);
 
                 rig.Unplug();
                 Assert.Contains("发送命令失败!", rig.Answer(() => rig.Click("button_enter_cfgmode"), DialogResult.Yes));
