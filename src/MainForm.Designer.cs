@@ -21,7 +21,7 @@ namespace 串口调试工具
         private Label SendCount_Label;
 
         // 设备查询、短信、自定义命令
-        private Button button_GetCreg, button_GetGpsInfo, button_GetSimState, button1, button_getICCID, button_getDtuState, button4, button_getImei;
+        private Button button_GetCreg, button_GetGpsInfo, button_GetSimState, button_GetNetType, button_getICCID, button_getDtuState, button_getDtuInfo, button_getImei;
         private TextBox textBox_SmsPhNo, textBox_SendSmsData, textBox_customCmd;
         private ComboBox comboBox_SmsType;
         private Button button_SendSms, button_sendCustomCmd;
@@ -40,7 +40,7 @@ namespace 串口调试工具
         private Button button_setDataId, button_getDataId, button_set_hex2str, button_get_hex2str, button_SetWakenPhno;
         private Button button_SetHttps, button_qryHttps, button_SetHttpHead, button_QryHttpHead;
         private Button button_setMqttUser, button_qryMqttUser, button_setMqttTopic, button_qryMqttTopic;
-        private Button button_SetGpsCfg, button_GetGpsCfg, button_WifiSet, button_WifiQuery, button_WifiSearch, button3, button2;
+        private Button button_SetGpsCfg, button_GetGpsCfg, button_WifiSet, button_WifiQuery, button_WifiSearch, button_SetChMode, button_GetChMode;
         private Button button_SaveAll, button_ParamScriptLoad, button_SetAll, button_ParamGetAndSave, button_enter_cfgmode, button_DtuRestart, button_DtuReset;
 
         private void InitializeComponent()
@@ -77,10 +77,10 @@ namespace 串口调试工具
             this.button_GetCreg = NewButton("注册状态", this.button_GetCreg_Click);
             this.button_GetGpsInfo = NewButton("GPS信息", this.button_GetGpsInfo_Click);
             this.button_GetSimState = NewButton("SIM卡状态", this.button_GetSimState_Click);
-            this.button1 = NewButton("网络类型", this.button1_Click);
+            this.button_GetNetType = NewButton("网络类型", this.button_GetNetType_Click);
             this.button_getICCID = NewButton("ICCID", this.button_getICCID_Click);
             this.button_getDtuState = NewButton("DTU状态", this.button_getDtuState_Click);
-            this.button4 = NewButton("设备信息", this.button4_Click);
+            this.button_getDtuInfo = NewButton("设备信息", this.button_getDtuInfo_Click);
             this.button_getImei = NewButton("IMEI", this.button_getImei_Click);
             this.textBox_SmsPhNo = NewTextBox(110, "");
             this.comboBox_SmsType = NewCombo(90, 0, true, "0 文本", "1 UTF-16BE", "2");
@@ -157,8 +157,8 @@ namespace 串口调试工具
             this.button_WifiQuery = NewButton("查询", this.button_WifiQuery_Click);
             this.button_WifiSearch = NewButton("搜索", this.button_WifiSearch_Click);
             this.comboBox_ch_mode = NewCombo(45, 1, true, "0", "1");
-            this.button3 = NewButton("设置", this.button3_Click);
-            this.button2 = NewButton("查询", this.button2_Click);
+            this.button_SetChMode = NewButton("设置", this.button_SetChMode_Click);
+            this.button_GetChMode = NewButton("查询", this.button_GetChMode_Click);
             this.comboBox_DbgMode = NewCombo(45, 0, true, "0", "1");
             this.comboBox_Baudrate = NewCombo(70, 3, false, bauds);
             this.comboBox_DataBits = NewCombo(40, 1, false, "7", "8");
@@ -183,8 +183,8 @@ namespace 串口调试工具
             AddRow(pcPanel, "发送", this.HexSend_CheckBox, this.Send_Button, this.button_SendClear, new Label { Text = "发送字节:", AutoSize = true, Margin = new Padding(3, 8, 0, 0) }, this.SendCount_Label);
             pcPanel.Controls.Add(this.SendString_TextBox);
             pcPanel.Controls.Add(this.SendHex_TextBox);
-            AddRow(pcPanel, "查询", this.button_GetCreg, this.button_GetGpsInfo, this.button_GetSimState, this.button1);
-            AddRow(pcPanel, "", this.button_getICCID, this.button_getDtuState, this.button4, this.button_getImei);
+            AddRow(pcPanel, "查询", this.button_GetCreg, this.button_GetGpsInfo, this.button_GetSimState, this.button_GetNetType);
+            AddRow(pcPanel, "", this.button_getICCID, this.button_getDtuState, this.button_getDtuInfo, this.button_getImei);
             AddRow(pcPanel, "短信号码", this.textBox_SmsPhNo, this.comboBox_SmsType, this.button_SendSms);
             AddRow(pcPanel, "短信内容", this.textBox_SendSmsData);
             AddRow(pcPanel, "DTU命令", this.textBox_customCmd, this.button_sendCustomCmd);
@@ -205,7 +205,7 @@ namespace 串口调试工具
             AddRow(paramPanel, "订阅主题", this.textBox_mqtt_subtopic, Caption("发布主题"), this.textBox_mqtt_pubtopic, this.button_setMqttTopic, this.button_qryMqttTopic);
             AddRow(paramPanel, null, this.checkBox_GpsEnable, Caption("模式"), this.comboBox_GpsMode, Caption("发送间隔"), this.textBox_GpsSendTime, this.button_SetGpsCfg, this.button_GetGpsCfg);
             AddRow(paramPanel, null, this.checkBox_WifiEnable, Caption("名称"), this.textBox_WifiUserName, Caption("密码"), this.textBox_WifiPwd, this.button_WifiSet, this.button_WifiQuery, this.button_WifiSearch);
-            AddRow(paramPanel, "数据通道", this.comboBox_ch_mode, this.button3, this.button2, Caption("调试模式"), this.comboBox_DbgMode);
+            AddRow(paramPanel, "数据通道", this.comboBox_ch_mode, this.button_SetChMode, this.button_GetChMode, Caption("调试模式"), this.comboBox_DbgMode);
             AddRow(paramPanel, "DTU串口", this.comboBox_Baudrate, this.comboBox_DataBits, this.comboBox_ParityBits, this.comboBox_StopBits);
             AddRow(paramPanel, null, this.button_SaveAll, this.button_ParamScriptLoad, this.button_SetAll, this.button_ParamGetAndSave);
             AddRow(paramPanel, null, this.button_enter_cfgmode, this.button_DtuRestart, this.button_DtuReset);

@@ -565,7 +565,7 @@ namespace 串口调试工具
                 }
             }
         }
-        private void button4_Click(object sender, EventArgs e)
+        private void button_getDtuInfo_Click(object sender, EventArgs e)
         {
             if (serialPort.IsOpen == false)
             {

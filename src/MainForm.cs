@@ -585,7 +585,7 @@ namespace 串口调试工具
                 streamWriter.Close();
             }
 		}
-		private void button1_Click(object sender, EventArgs e)
+		private void button_GetNetType_Click(object sender, EventArgs e)
 		{
             byte[] byteArray;
             if (!serialPort.IsOpen)     //串口不处于打开状态
@@ -603,7 +603,7 @@ namespace 串口调试工具
                 ShowDlgSendCmdFailed();
             }                        
 		}
-		private void button3_Click(object sender, EventArgs e)            //配置数据通道
+		private void button_SetChMode_Click(object sender, EventArgs e)            //配置数据通道
 		{
             byte[] byteArray;
             if (!serialPort.IsOpen)     //串口不处于打开状态
@@ -622,7 +622,7 @@ namespace 串口调试工具
                 ShowDlgSendCmdFailed();
             }                        
 		}
-		private void button2_Click(object sender, EventArgs e)
+		private void button_GetChMode_Click(object sender, EventArgs e)
 		{
             byte[] byteArray;
             if (!serialPort.IsOpen)     //串口不处于打开状态

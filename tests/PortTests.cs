@@ -73,9 +73,9 @@ namespace SerialTool.Tests
                 rig.OpenPort();
                 rig.Get<CheckBox>("checkBox_WifiEnable").Checked = true;
                 string[,] queries = { { "button_GetCreg", "AT*REG?\r" }, { "button_GetGpsInfo", "AT*GPSINFO?\r" },
-                    { "button_GetSimState", "AT*CPIN?\r" }, { "button1", "AT*CNWK?\r" }, { "button_getICCID", "AT*ICCID?\r" },
-                    { "button_getDtuState", "AT*DSTATE?\r" }, { "button4", "AT*INFO?\r" }, { "button_getImei", "AT*IMEI?\r" },
-                    { "button2", "AT*CHMODE?\r" }, { "button_GetDataMd", "AT*DATAMD?\r" }, { "button_getDataId", "AT*DATAID?\r" },
+                    { "button_GetSimState", "AT*CPIN?\r" }, { "button_GetNetType", "AT*CNWK?\r" }, { "button_getICCID", "AT*ICCID?\r" },
+                    { "button_getDtuState", "AT*DSTATE?\r" }, { "button_getDtuInfo", "AT*INFO?\r" }, { "button_getImei", "AT*IMEI?\r" },
+                    { "button_GetChMode", "AT*CHMODE?\r" }, { "button_GetDataMd", "AT*DATAMD?\r" }, { "button_getDataId", "AT*DATAID?\r" },
                     { "button_get_hex2str", "AT*HEX2STR?\r" }, { "button_qryHttps", "AT*HTTPS?\r" },
                     { "button_QryHttpHead", "AT*HTTPHD?\r" }, { "button_qryMqttUser", "AT*MQUSR?\r" },
                     { "button_qryMqttTopic", "AT*MQTOP?\r" }, { "button_WifiQuery", "AT*WSET?\r" },
@@ -109,7 +109,7 @@ namespace SerialTool.Tests
                 rig.Get<CheckBox>("checkBox_WifiEnable").Checked = true;
                 rig.Type("textBox_WifiUserName", "name");
                 rig.Type("textBox_WifiPwd", "pwd");
-                string[,] settings = { { "button3", "AT*CHMODE=0#\r" }, { "button_SetDataMd", "AT*DATAMD=1#\r" },
+                string[,] settings = { { "button_SetChMode", "AT*CHMODE=0#\r" }, { "button_SetDataMd", "AT*DATAMD=1#\r" },
                     { "button_setDataId", "AT*DATAID=0#\r" }, { "button_set_hex2str", "AT*HEX2STR=0#\r" },
                     { "button_SetHttps", "AT*HTTPS=1,0,http://host/a#\r" }, { "button_SetHttpHead", "AT*HTTPHD=h1#\r" },
                     { "button_setMqttUser", "AT*MQUSR=u,p#\r" }, { "button_setMqttTopic", "AT*MQTOP=s,t#\r" },

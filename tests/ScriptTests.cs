@@ -103,8 +103,8 @@ namespace SerialTool.Tests
                 Assert.False(rig.Get<Button>("button_WifiSearch").Enabled);
                 rig.Get<CheckBox>("checkBox_GpsEnable").Checked = true;
                 rig.Get<CheckBox>("checkBox_WifiEnable").Checked = true;
-                string[] buttons = { "Send_Button", "button_GetCreg", "button_GetGpsInfo", "button_GetSimState", "button1",
-                    "button_getICCID", "button_getDtuState", "button4", "button_getImei", "button3", "button2",
+                string[] buttons = { "Send_Button", "button_GetCreg", "button_GetGpsInfo", "button_GetSimState", "button_GetNetType",
+                    "button_getICCID", "button_getDtuState", "button_getDtuInfo", "button_getImei", "button_SetChMode", "button_GetChMode",
                     "button_SetDataMd", "button_GetDataMd", "button_setDataId", "button_getDataId", "button_set_hex2str",
                     "button_get_hex2str", "button_SetHttps", "button_qryHttps", "button_SetHttpHead", "button_QryHttpHead",
                     "button_setMqttUser", "button_qryMqttUser", "button_setMqttTopic", "button_qryMqttTopic", "button_WifiSet",
