@@ -2,20 +2,20 @@ namespace 串口调试工具
 {
     partial class InputPwd
     {
-        public System.Windows.Forms.Label label1;
+        public System.Windows.Forms.Label label_DtuPwd;
         public System.Windows.Forms.TextBox textBox_DtuPwd;
         public System.Windows.Forms.Button button_OK;
         public System.Windows.Forms.Button button_Cancel;
 
         private void InitializeComponent()
         {
-            this.label1 = new System.Windows.Forms.Label();
+            this.label_DtuPwd = new System.Windows.Forms.Label();
             this.textBox_DtuPwd = new System.Windows.Forms.TextBox();
             this.button_OK = new System.Windows.Forms.Button();
             this.button_Cancel = new System.Windows.Forms.Button();
             this.SuspendLayout();
-            this.label1.AutoSize = true;
-            this.label1.Location = new System.Drawing.Point(12, 12);
+            this.label_DtuPwd.AutoSize = true;
+            this.label_DtuPwd.Location = new System.Drawing.Point(12, 12);
             this.textBox_DtuPwd.Location = new System.Drawing.Point(12, 36);
             this.textBox_DtuPwd.Size = new System.Drawing.Size(260, 21);
             this.button_OK.DialogResult = System.Windows.Forms.DialogResult.OK;
@@ -25,7 +25,7 @@ namespace 串口调试工具
             this.AcceptButton = this.button_OK;
             this.CancelButton = this.button_Cancel;
             this.ClientSize = new System.Drawing.Size(284, 103);
-            this.Controls.Add(this.label1);
+            this.Controls.Add(this.label_DtuPwd);
             this.Controls.Add(this.textBox_DtuPwd);
             this.Controls.Add(this.button_OK);
             this.Controls.Add(this.button_Cancel);

@@ -224,14 +224,14 @@ namespace 串口调试工具
             InputPwd inputPwd = new InputPwd();
             if(g_language == LANGUAGE_CHINESE)
             {
-                inputPwd.label1.Text = "请输入设备密码(4-6位):";
+                inputPwd.label_DtuPwd.Text = "请输入设备密码(4-6位):";
                 inputPwd.Text = "恢复默认值";
                 inputPwd.button_OK.Text = "确定";
                 inputPwd.button_Cancel.Text = "取消";
             }
             else if(g_language == LANGUAGE_ENGLISH)
             {
-                inputPwd.label1.Text = "Please Input DTU Password(4-6Bytes):";
+                inputPwd.label_DtuPwd.Text = "Please Input DTU Password(4-6Bytes):";
                 inputPwd.Text = "Restore Defaults";
                 inputPwd.button_OK.Text = "OK";
                 inputPwd.button_Cancel.Text = "Cancel";
@@ -325,7 +325,7 @@ namespace 串口调试工具
 		private void button_SendSms_Click(object sender, EventArgs e)
 		{
             byte[] byteArray;
-            byte[] byteArray1;
+            byte[] smsByteArray;
             if (!serialPort.IsOpen)     //串口不处于打开状态
             {
                 ShowDlgOpenSerialPort();
@@ -348,9 +348,9 @@ namespace 串口调试工具
                     // characters are sent as 6 bytes with length 3.
                     string sendString = "AT*MSGS=" + textBox_SmsPhNo.Text + "," + comboBox_SmsType.SelectedIndex + "," + textBox_SendSmsData.TextLength + ",";
                     byteArray = System.Text.Encoding.Default.GetBytes(sendString);
-                    byteArray1 = System.Text.Encoding.BigEndianUnicode.GetBytes(textBox_SendSmsData.Text);
+                    smsByteArray = System.Text.Encoding.BigEndianUnicode.GetBytes(textBox_SendSmsData.Text);
                     serialPort.Write(byteArray, 0, byteArray.Length);       //先发命令头,再发汉字
-                    serialPort.Write(byteArray1, 0, byteArray1.Length);
+                    serialPort.Write(smsByteArray, 0, smsByteArray.Length);
                 }
                 else if (comboBox_SmsType.SelectedIndex == 2)
                 {
@@ -839,7 +839,7 @@ namespace 串口调试工具
             allCmdString += "AT*SERVER1=" + comboBox_AddrTypeA.SelectedIndex + "," + textBox_AddrIpA.Text + "," + textBox_AddrPortA.Text + "#\r";        //主中心IP配置
 
             // The backup server is always added, even when its fields are empty.
-            allCmdString += "AT*SERVER2=" + comboBox_AddrTypeB.SelectedIndex + "," + textBox_AddrIpB.Text + "," + textBox_AddrPortB.Text + "#\r";;
+            allCmdString += "AT*SERVER2=" + comboBox_AddrTypeB.SelectedIndex + "," + textBox_AddrIpB.Text + "," + textBox_AddrPortB.Text + "#\r";
 
             // Wake-up numbers and HTTP settings follow the visibility of their buttons, not the
             // work mode.
@@ -998,8 +998,8 @@ namespace 串口调试工具
 
 		private void button_enter_cfgmode_Click(object sender, EventArgs e)          //上电工作方式,进入配置模式
 		{
-            DialogResult result_one_key = MessageBox.Show("*忘记波特率时可使用该功能进入配置模式修改参数\r\n\r\n1.检查DTU设备和PC串口接线是否连接正确\r\n2.修改PC串口设置对应波特为9600,8,None,1\r\n3.重新上电设备,等待开机自动进入配置模式", "配置模式说明", MessageBoxButtons.YesNo, MessageBoxIcon.Information, MessageBoxDefaultButton.Button1);
-            if (result_one_key == DialogResult.No)
+            DialogResult result_cfg_mode = MessageBox.Show("*忘记波特率时可使用该功能进入配置模式修改参数\r\n\r\n1.检查DTU设备和PC串口接线是否连接正确\r\n2.修改PC串口设置对应波特为9600,8,None,1\r\n3.重新上电设备,等待开机自动进入配置模式", "配置模式说明", MessageBoxButtons.YesNo, MessageBoxIcon.Information, MessageBoxDefaultButton.Button1);
+            if (result_cfg_mode == DialogResult.No)
             {
                 // Answering No while a wait is in progress stops cfg_mode_timer and clears the
                 // waiting flag, so this button both starts and cancels config-mode entry.
