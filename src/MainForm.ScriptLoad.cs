@@ -192,31 +192,31 @@ namespace 串口调试工具
                                 // unchanged.
                                 if (modeValue == 8)
                                 {
-                                    convertValue = 4;
+                                    convertValue = WorkMode_STCP;
                                 }
                                 else if (modeValue == 9)
                                 {
-                                    convertValue = 5;
+                                    convertValue = WorkMode_MQTT;
                                 }
                                 else if (modeValue == 10)
                                 {
-                                    convertValue = 6;
+                                    convertValue = WorkMode_ALIYUN;
                                 }
                                 else if (modeValue == 11)
                                 {
-                                    convertValue = 7;
+                                    convertValue = WorkMode_MQTTS;
                                 }
                                 else if (modeValue == 12)
                                 {
-                                    convertValue = 8;
+                                    convertValue = WorkMode_HTTPC;
                                 }
                                 else if (modeValue == 13)
                                 {
-                                    convertValue = 9;
+                                    convertValue = WorkMode_HTTPD;
                                 }
                                 else if (modeValue == 17)
                                 {
-                                    convertValue = 10;
+                                    convertValue = WorkMode_UDP;
                                 }
                                 else
                                 {
