@@ -24,8 +24,7 @@ namespace 串口调试工具
             {
                 try
                 {
-                    string cmd_str = "AT*WSCAN?\r";
-					byte[] buf = Encoding.Default.GetBytes(cmd_str);
+                    byte[] buf = Encoding.Default.GetBytes("AT*WSCAN?\r");
                     serialPort.Write(buf, 0, buf.Length);
                 }
                 catch
@@ -69,8 +68,7 @@ namespace 串口调试工具
             {
                 try
                 {
-                    string cmd_str = "AT*DATAID?\r";
-					byte[] buf = Encoding.Default.GetBytes(cmd_str);
+                    byte[] buf = Encoding.Default.GetBytes("AT*DATAID?\r");
                     serialPort.Write(buf, 0, buf.Length);
                 }
                 catch
@@ -184,8 +182,7 @@ namespace 串口调试工具
                                 // IndexOutOfRangeException, and a non-numeric index throws
                                 // FormatException from Convert.ToInt32.
                                 string[] modeValueArray = str.Split(split);
-                                string modestr = modeValueArray[1];
-                                modeValue = System.Convert.ToInt32(modestr);
+                                modeValue = System.Convert.ToInt32(modeValueArray[1]);
                                 // Device mode numbers are not contiguous with the combo items.
                                 // 8..13 map to indices 4..9 and 17 maps to 10, e.g. "AT*WKMODE=12"
                                 // selects index 8. Every other value is used as the index
@@ -534,8 +531,7 @@ namespace 串口调试工具
             {
                 try
                 {
-                    string cmd_str = "AT*ICCID?\r";
-					byte[] buf = Encoding.Default.GetBytes(cmd_str);
+                    byte[] buf = Encoding.Default.GetBytes("AT*ICCID?\r");
                     serialPort.Write(buf, 0, buf.Length);
                 }
                 catch
@@ -555,8 +551,7 @@ namespace 串口调试工具
             {
                 try
                 {
-                    string cmd_str = "AT*DSTATE?\r";
-					byte[] buf = Encoding.Default.GetBytes(cmd_str);
+                    byte[] buf = Encoding.Default.GetBytes("AT*DSTATE?\r");
                     serialPort.Write(buf, 0, buf.Length);
                 }
                 catch
@@ -575,8 +570,7 @@ namespace 串口调试工具
             {
                 try
                 {
-                    string cmd_str = "AT*INFO?\r";
-					byte[] buf = Encoding.Default.GetBytes(cmd_str);
+                    byte[] buf = Encoding.Default.GetBytes("AT*INFO?\r");
                     serialPort.Write(buf, 0, buf.Length);
                 }
                 catch
@@ -595,8 +589,7 @@ namespace 串口调试工具
             {
                 try
                 {
-                    string cmd_str = "AT*IMEI?\r";
-					byte[] buf = Encoding.Default.GetBytes(cmd_str);
+                    byte[] buf = Encoding.Default.GetBytes("AT*IMEI?\r");
                     serialPort.Write(buf, 0, buf.Length);
                 }
                 catch
@@ -678,8 +671,7 @@ namespace 串口调试工具
                     {
 						// A single command goes out exactly as typed, including any "\r" the user
 						// entered.
-						string cmd_str = textBox_customCmd.Text;
-						byte[] buf = Encoding.Default.GetBytes(cmd_str);
+						byte[] buf = Encoding.Default.GetBytes(textBox_customCmd.Text);
                         try
                         {
                             serialPort.Write(buf, 0, buf.Length);
@@ -732,8 +724,7 @@ namespace 串口调试工具
             {
                 try
                 {
-                    string cmd_str = "AT*HEX2STR?\r";
-					byte[] buf = Encoding.Default.GetBytes(cmd_str);
+                    byte[] buf = Encoding.Default.GetBytes("AT*HEX2STR?\r");
                     serialPort.Write(buf, 0, buf.Length);
                 }
                 catch

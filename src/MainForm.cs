@@ -1168,8 +1168,7 @@ namespace 串口调试工具
             }
             try
             {
-                string sendString = "AT*GPSCFG?\r";
-                byteArray = System.Text.Encoding.Default.GetBytes(sendString);
+                byteArray = System.Text.Encoding.Default.GetBytes("AT*GPSCFG?\r");
                 serialPort.Write(byteArray, 0, byteArray.Length);
             }
             catch
